@@ -156,6 +156,7 @@ public class MenuManager : MonoBehaviour
 	public void SetNextPage(MenuPage next)
 	{
 		menuPageNext = next;
+		Fade ();
 	}
 	
 	IEnumerator LoadLevelAsync(AsyncOperation async)
@@ -293,6 +294,11 @@ public class MenuManager : MonoBehaviour
 
 	private void DoAction (MenuManagerItem i)
 	{
+		if (soundClick != null)
+			Instantiate (soundClick);
+		
+		if (i.buttonId == ItemId.BUTTON_NEW_GAME || i.buttonId == ItemId.BUTTON_CLASSIFIC)
+			LoadLevel ("Game");
 	}
 	
 	/// <summary>
