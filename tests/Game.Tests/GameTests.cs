@@ -147,7 +147,7 @@ public class GameTests
 	[Fact]
 	public void PauseButtonBackgroundAndBackKeyPause()
 	{
-		Game game = Level(false, "chi dorme non piglia pesci");
+		Level(false, "chi dorme non piglia pesci");
 		Assert.DoesNotContain("{styleText}", Do("click 250 460"));
 		Assert.Contains("[fade]", Do("wait 1"));
 		Assert.Contains("{styleText}", Do("click 160 240"));
