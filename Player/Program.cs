@@ -129,8 +129,8 @@ public static class Program
 		foreach (GameObject gameObject in GameObject.scene.ToArray())
 			foreach (Component component in gameObject.components.ToArray())
 			{
-				MethodInfo method = component.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (component is MonoBehaviour && method != null)
+				MethodInfo method = component is MonoBehaviour ? component.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+				if (method != null)
 				{
 					try
 					{
