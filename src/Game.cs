@@ -324,9 +324,9 @@ public class Game : MonoBehaviour {
 		int numbers = quizOrder.Count;
 		for (var i = numbers - 1; i >= 1; i--)
 		{
-			// Swaps each position with an earlier random one, so quizOrder becomes a permutation
-			// of all line indices.
-			var r = UnityEngine.Random.Range(0, i);
+			// Swaps each position with itself or an earlier random one, so quizOrder becomes a
+			// permutation of all line indices.
+			var r = UnityEngine.Random.Range(0, i + 1);
 			var tmp = (int)quizOrder[r];
 			quizOrder[r] = quizOrder[i];
 			quizOrder[i] = tmp;
@@ -716,8 +716,6 @@ public class Game : MonoBehaviour {
 			}
 			else
 			{
-				NextMatch();
-				
 				stateNext = GameState.GAME_OUTRO;
 			}
 		}
@@ -893,6 +891,7 @@ public class Game : MonoBehaviour {
 			timer += Time.deltaTime;
 			if (timer >= 3f)
 			{
+				NextMatch();
 				stateNext = GameState.GAME_INTRO;
 			}
 		}
@@ -933,7 +932,7 @@ public class Game : MonoBehaviour {
 		{
 			if (k.anim != 0)
 			{
-				if (pause == false)
+				if (pause == false && Event.current.type == EventType.Repaint)
 				{
 					k.anim	-= Time.deltaTime;
 					

@@ -37,6 +37,15 @@ namespace UnityEngine
 		}
 	}
 
+	// The Player sends OnGUI once after each command, as the repaint that is printed.
+	public enum EventType { Repaint }
+
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
 	public static class Time
 	{
 		public static float deltaTime;

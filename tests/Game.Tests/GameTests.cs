@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -52,6 +53,8 @@ public class GameTests
 		Assert.Equal(1, GameScript.iLevel);
 		Assert.Contains("Livello: 01/05", Do("wait 4"));
 		Assert.All(GameScript.stringsDraw, word => Assert.StartsWith("_", word));
+		// Any line of the quiz can come first in a new game.
+		Assert.Equal(GameScript.nQuiz, Enumerable.Range(0, 200).Select(game => { GameScript.StartGame(); return GameScript.quizOrder[0]; }).Distinct().Count());
 	}
 
 	[Fact]
@@ -92,10 +95,11 @@ public class GameTests
 		Assert.Contains("Bonus Tempo: +1000", end);
 		Assert.Contains("Bonus Perfetto: +1000", end);
 		Assert.Equal(600, game.iScore);
-		Do("click 160 240");
+		// The solved phrase slides out before the next one comes in.
+		Assert.Contains("c e r c a {styleText}", Do("click 160 240"));
 		Assert.Equal(2600, game.iScore);
-		Assert.Equal(2, game.iLevel);
 		Assert.Contains("Livello: 02/05", Do("wait 4"));
+		Assert.Equal(2, game.iLevel);
 		Assert.Equal("_ _ _ _ _ ", game.stringsDraw[1]);
 	}
 
