@@ -247,7 +247,7 @@ public class MenuManager : MonoBehaviour
 		}			
 		
 		// Mouse y is flipped because Input uses a bottom-left origin while GUI rects use top-left.
-		FllInputData(mop.x, Screen.height - mop.y, Input.GetMouseButtonDown(0));
+		FillInputData(mop.x, Screen.height - mop.y, Input.GetMouseButtonDown(0));
 		CheckButtons();
 
 		menuTimer += Time.deltaTime;
@@ -317,7 +317,7 @@ public class MenuManager : MonoBehaviour
 		return null;
 	}
 	
-	public void FllInputData (float x, float y, bool click)
+	public void FillInputData (float x, float y, bool click)
 	{
 		pointer.x = x;
 		pointer.y = y;
@@ -445,8 +445,7 @@ public class MenuManager : MonoBehaviour
 	public float GetMenuScale()
 	{
 		// Text scale assumes a 320 pixel wide reference; at 1280 wide the scale is 4.
-		float scaleXp = (float)Screen.width / 320.0f;
-		return scaleXp;
+		return Screen.width / 320.0f;
 	}
 	
 	private void RenderButtons ()
