@@ -389,7 +389,7 @@ public class Game : MonoBehaviour {
 	//Select key and search in strings
 	private void SelectChar(Key k)
 	{
-		k.anim	= 3f;
+		k.anim	= KEY_ANIM_TIME;
 		k.state = KeySelectState.SEARCH_NOT_FOUND;
 
 		for (int i = quizMin; i < quizMax; i++)
@@ -946,8 +946,8 @@ public class Game : MonoBehaviour {
 				// nothing as anim falls from 3 to 0.
 				dx = Mathf.Sin (k.anim * 12) * scale * 4f;
 				dy = Mathf.Cos (k.anim * 12) * scale * 4f;
-				dx *= k.anim / 3;
-				dy *= k.anim / 3;
+				dx *= k.anim / KEY_ANIM_TIME;
+				dy *= k.anim / KEY_ANIM_TIME;
 				
 				Rect r2 = new Rect(k.baseRect);
 				r2.xMin -= dx;
@@ -1508,10 +1508,10 @@ public class Game : MonoBehaviour {
 			else
 			{
 				string info = string.Format("Livello: {0}/{1} Tempo: {2}s  Punti: {3}", iLevel.ToString("00"), currentTotalQuiz.ToString("00"), gameTimer.ToString("000.00"), iScore.ToString("00000000"));
-				float xMes = 0.35f * scale;
+				float fScale = 0.35f * scale;
 				float xPos = scoreX * scale;
 				float yPos = gap + scoreY * scale;
-				GUI.matrix = Matrix4x4.TRS(new Vector3(xPos, yPos,  0), Quaternion.identity, new Vector3(xMes, xMes, 1));
+				GUI.matrix = Matrix4x4.TRS(new Vector3(xPos, yPos,  0), Quaternion.identity, new Vector3(fScale, fScale, 1));
 				GUI.Label(new Rect(0, 0, Screen.width, Screen.height), info, styleTextBar);
 				GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
 			}
@@ -1555,10 +1555,10 @@ public class Game : MonoBehaviour {
 			else
 			{
 				string info = string.Format("Livello: {0}/{1} Tempo: {2}s  Punti: {3}", iLevel.ToString("00"), currentTotalQuiz.ToString("00"), gameTimer.ToString("000.00"), iScore.ToString("00000000"));
-				float xMes = 0.35f * scale;
+				float fScale = 0.35f * scale;
 				float xPos = scoreX * scale;
 				float yPos = gap + scoreY * scale;
-				GUI.matrix = Matrix4x4.TRS(new Vector3(xPos, yPos,  0), Quaternion.identity, new Vector3(xMes, xMes, 1));
+				GUI.matrix = Matrix4x4.TRS(new Vector3(xPos, yPos,  0), Quaternion.identity, new Vector3(fScale, fScale, 1));
 				GUI.Label(new Rect(0, 0, Screen.width, Screen.height), info, styleTextBar);
 				GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
 			}
@@ -1595,10 +1595,10 @@ public class Game : MonoBehaviour {
 			else
 			{
 				string info = string.Format("Livello: {0}/{1} Tempo: {2}s  Punti: {3}", iLevel.ToString("00"), currentTotalQuiz.ToString("00"), gameTimer.ToString("000.00"), iScore.ToString("00000000"));
-				float xMes = 0.35f * scale;
+				float fScale = 0.35f * scale;
 				float xPos = scoreX * scale;
 				float yPos = gap + scoreY * scale;
-				GUI.matrix = Matrix4x4.TRS(new Vector3(xPos, yPos,  0), Quaternion.identity, new Vector3(xMes, xMes, 1));
+				GUI.matrix = Matrix4x4.TRS(new Vector3(xPos, yPos,  0), Quaternion.identity, new Vector3(fScale, fScale, 1));
 				GUI.Label(new Rect(0, 0, Screen.width, Screen.height), info, styleTextBar);
 				GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
 			}
@@ -1646,10 +1646,10 @@ public class Game : MonoBehaviour {
 			}
 			
 			string info = string.Format("Livello: {0}/{1} Tempo: {2}s  Punti: {3}", iLevel.ToString("00"), currentTotalQuiz.ToString("00"), gameTimer.ToString("000.00"), iScore.ToString("00000000"));
-			float xMes2 = 0.35f * scale;
+			float fScale2 = 0.35f * scale;
 			float xPos2 = scoreX * scale;
 			float yPos2 = gap + scoreY * scale;
-			GUI.matrix = Matrix4x4.TRS(new Vector3(xPos2, yPos2,  0), Quaternion.identity, new Vector3(xMes2, xMes2, 1));
+			GUI.matrix = Matrix4x4.TRS(new Vector3(xPos2, yPos2,  0), Quaternion.identity, new Vector3(fScale2, fScale2, 1));
 			GUI.Label(new Rect(0, 0, Screen.width, Screen.height), info, styleTextBar);
 			GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
 			
