@@ -321,8 +321,7 @@ public class Game : MonoBehaviour {
 		}
 
 		//Ordina
-		int numbers = quizOrder.Count;
-		for (var i = numbers - 1; i >= 1; i--)
+		for (var i = quizOrder.Count - 1; i >= 1; i--)
 		{
 			// Swaps each position with itself or an earlier random one, so quizOrder becomes a
 			// permutation of all line indices.
@@ -533,8 +532,7 @@ public class Game : MonoBehaviour {
 			arg[i] = (char)(arg[i] + 1);
 		
 		//Concat string
-		string o = new string(arg);
-		lastPlayerName = o;
+		lastPlayerName = new string(arg);
 	}
 	
 	private void NotifyDrag(float x, float y)
@@ -586,7 +584,7 @@ public class Game : MonoBehaviour {
 
 			if (quitRect.Contains(click))
 			{
-				Application.Quit(); // original code to quit Unity player
+				Application.Quit();
 
 				return;
 			}
@@ -684,7 +682,7 @@ public class Game : MonoBehaviour {
 				{
 					// Only keys that have not been tried yet react, so a letter counts once per
 					// phrase.
-					if ((k.state == KeySelectState.NONE) && (k.baseRect.Contains(new Vector3(x, y, 0))))
+					if ((k.state == KeySelectState.NONE) && (k.baseRect.Contains(click)))
 					{
 						SelectChar(k);
 					}
@@ -827,7 +825,7 @@ public class Game : MonoBehaviour {
 				{
 					// One wind sound per word, 0.05 s apart after an initial 0.1 s, to match the
 					// rows sliding in.
-					StartCoroutine(PlaySfx (0.1f + ((float)i * 0.05f)));
+					StartCoroutine(PlaySfx (0.1f + (i * 0.05f)));
 				}
 			}
 
@@ -940,12 +938,10 @@ public class Game : MonoBehaviour {
 
 				if (k.anim < 0) k.anim = 0;
 				
-				float dx = 1;
-				float dy = 1;
 				// The shake has an amplitude of 4*scale, multiplied by anim/3. It shrinks to
 				// nothing as anim falls from 3 to 0.
-				dx = Mathf.Sin (k.anim * 12) * scale * 4f;
-				dy = Mathf.Cos (k.anim * 12) * scale * 4f;
+				float dx = Mathf.Sin (k.anim * 12) * scale * 4f;
+				float dy = Mathf.Cos (k.anim * 12) * scale * 4f;
 				dx *= k.anim / KEY_ANIM_TIME;
 				dy *= k.anim / KEY_ANIM_TIME;
 				
@@ -1058,7 +1054,7 @@ public class Game : MonoBehaviour {
 		// gives 1000, 30 s gives 670 and 59 s gives 32. At 60 s or more it is 0.
 		if (time < 60)
 		{
-			return (int)(1000f - (time - 15) * (22));
+			return (int)(1000f - (time - 15) * 22);
 		}
 
 		return 0;
@@ -1481,7 +1477,7 @@ public class Game : MonoBehaviour {
 			{
 				// Each bar starts sI*1000 to the left and slides into place over 2 s. Every row
 				// starts 0.1 s after the one above it.
-				float sO = Tween (timer - ((float)i * 0.1f), 1 * sI * 1000, 1 * sI * -1000, 2);
+				float sO = Tween (timer - (i * 0.1f), 1 * sI * 1000, 1 * sI * -1000, 2);
 
 				Rect r3 = new Rect(12 * scale - sO, gap + (100 + i * 40) * scale, 256 * scale * scaleBarra2, 64 * scale);
 				GUI.DrawTexture(r3, barraText);
@@ -1491,7 +1487,7 @@ public class Game : MonoBehaviour {
 			{
 				for(int i = 0; i < stringsDraw.Length; i++)
 				{
-					float s = Tween (timer - ((float)i * 0.1f), 1 * sI * 1000, 1 * sI * -1000, 2);
+					float s = Tween (timer - (i * 0.1f), 1 * sI * 1000, 1 * sI * -1000, 2);
 				
 					float fScale = 0.5f * scale;
 					float x = 20f * scale - s;
@@ -1528,7 +1524,7 @@ public class Game : MonoBehaviour {
 			{
 				// The outro mirrors the intro: rows slide out from 0 to sI*1000, again 0.1 s
 				// apart.
-				float sO = Tween (timer - ((float)i * 0.1f), 0 * sI * 1000, 1 * sI * 1000, 2);
+				float sO = Tween (timer - (i * 0.1f), 0 * sI * 1000, 1 * sI * 1000, 2);
 				
 				Rect r3 = new Rect(12 * scale - sO, gap + (100 + i * 40) * scale, 256 * scale * scaleBarra2, 64 * scale);
 				GUI.DrawTexture(r3, barraText);
@@ -1538,7 +1534,7 @@ public class Game : MonoBehaviour {
 			{
 				for(int i = 0; i < stringsDraw.Length; i++)
 				{
-					float s = Tween (timer - ((float)i * 0.1f), 0 * sI * 1000, 1 * sI * 1000, 2);
+					float s = Tween (timer - (i * 0.1f), 0 * sI * 1000, 1 * sI * 1000, 2);
 				
 					float fScale = 0.5f * scale;
 					float x = 20f * scale - s;

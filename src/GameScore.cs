@@ -71,7 +71,7 @@ public bool SaveScore(string mode, string name,int score,float time)
 				// downward; a score below all ten is not inserted but still sets changed.
 				if(score >= easyScoreList[i].Score)
 				{
-					Top1 = (i==0)?true:false;
+					Top1 = (i == 0);
 					easyScoreList.Insert(i,new ScoreItem(name,score,time));
 					// Insert grows the list to eleven; dropping index 10 keeps exactly ten so the
 					// save loop's indexes stay valid.
@@ -86,7 +86,7 @@ public bool SaveScore(string mode, string name,int score,float time)
 				{
 					if(score >= hardScoreList[i].Score)
 					{
-						Top1 = (i==0)?true:false;
+						Top1 = (i == 0);
 						hardScoreList.Insert(i,new ScoreItem(name,score,time));
 						hardScoreList.RemoveAt(10);
 						break;
